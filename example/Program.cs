@@ -21,10 +21,10 @@ namespace example
                 Console.WriteLine( "{0}  (next {1}, reloads {2})", q.getNext(), q.getCurrent(), q.getReloads() );
             }
 
-            Console.WriteLine( "PSMMode: {0}", new PSMMode().getSetting() );
+            PSMMode psm = new PSMMode();
+            Console.WriteLine( "PSMMode: {0}", psm.getSetting() );
             if ( args.Length > 1 && ( args[1] == "on" || args[1] == "off" ) )
             {
-                PSMMode psm = new PSMMode();
                 bool ok = ( args[1] == "on" ) ? psm.setOn() : psm.setOff();
                 Console.WriteLine( "set {0}: {1}", args[1], ok );
                 Console.WriteLine( "PSMMode: {0}", new PSMMode().getSetting() );
