@@ -53,9 +53,9 @@ namespace  toast
 
 		public string getNext()
 		{
-            // Without a successful loadFile, nodes may be null, so the marker text is returned
-            // instead of reading the list.
-            if ( settings )
+            // Without a successful loadFile, nodes may be null or empty, so the marker text is
+            // returned instead of reading the list.
+            if ( settings && nodes.Count > 0 )
             {
                 // get the quote.
                 XmlNode thisNode = nodes.Item(currentNode);
@@ -77,8 +77,8 @@ namespace  toast
                     currentNode = rndNumbers.Next( nodes.Count );
                 }
                 // Returns the quote picked before the index moved, so the first call gives the
-                // starting quote. A quote element with no child node throws here.
-                return ( thisNode.FirstChild.Value );
+                // starting quote. A quote element with no text gives an empty string.
+                return ( thisNode.InnerText );
             }
             return ( "[[Config error]]" );
         } // end-getNext.
@@ -100,10 +100,10 @@ namespace  toast
                 // Only an attribute named "type" with text content changes the order; any other
                 // value leaves both the sequential and random branches unused, so getNext keeps
                 // returning the same quote.
-                if ( source.FirstChild.Attributes.Count > 0  
-                        &&   source.FirstChild.Attributes.GetNamedItem( "type" ).HasChildNodes == true  )
+                if ( source.DocumentElement.Attributes.GetNamedItem( "type" ) != null  
+                        &&   source.DocumentElement.Attributes.GetNamedItem( "type" ).HasChildNodes == true  )
                 {
-                    type = source.FirstChild.Attributes.GetNamedItem( "type" ).Value;
+                    type = source.DocumentElement.Attributes.GetNamedItem( "type" ).Value;
                 }
 
                 if (type == "sequential")
@@ -113,8 +113,8 @@ namespace  toast
                 }
                 if (type == "random")
                 {
-                    // An empty quote list gives Next(0), which returns 0, and getNext then fails
-                    // on the missing item.
+                    // An empty quote list gives Next(0), which returns 0, and getNext then returns
+                    // the marker text.
                     currentNode = rndNumbers.Next( nodes.Count );
                 }
 
@@ -239,6 +239,7 @@ namespace  toast
                 }
 
 			} // end-foreach.
+            k.Close();
             return ( false );
 
 		} // end-tryKey.
@@ -272,8 +273,8 @@ namespace  toast
 		//
 		private bool saveSetting( int value )
 		{
-			// open the key for writing.
-			RegistryKey r = Registry.CurrentUser.OpenSubKey( REGKEY + @"\" + designator, true );
+			// open the key for writing; with no passport found there is none to open.
+			RegistryKey r = ( designator != "" ) ? Registry.CurrentUser.OpenSubKey( REGKEY + @"\" + designator, true ) : null;
                 
 			// get the key, it should always exist.
 			try

@@ -33,6 +33,15 @@ namespace tests
         }
 
         [Fact]
+        public void declarationOtherAttributeAndEmptyQuoteLoad()
+        {
+            messengerQ q = load( "<?xml version=\"1.0\"?><quotes lang=\"en\"><quote>one</quote><quote/></quotes>" );
+
+            Assert.Equal( "one", q.getNext() );
+            Assert.Equal( "", q.getNext() );
+        }
+
+        [Fact]
         public void randomGivesQuotesOfTheFileWithoutReloads()
         {
             messengerQ q = load( "<quotes type=\"random\"><quote>one</quote><quote>two</quote><quote>three</quote></quotes>" );
@@ -45,13 +54,14 @@ namespace tests
         }
 
         [Fact]
-        public void missingFileGivesConfigError()
+        public void missingFileOrNoQuotesGiveConfigError()
         {
             messengerQ q = new messengerQ();
             q.file = Path.Combine( Path.GetTempPath(), "no-such-quotes.xml" );
             q.loadFile();
 
             Assert.Equal( "[[Config error]]", q.getNext() );
+            Assert.Equal( "[[Config error]]", load( "<quotes></quotes>" ).getNext() );
         }
     }
 }
