@@ -207,9 +207,6 @@ namespace  toast
 		//
 		private bool tryKey( string sKey )
 		{
-            // return flag
-            bool ret;
-
 			// first attempt to get the key. if we can't then false.
             RegistryKey k = Registry.CurrentUser.OpenSubKey( REGKEY + @"\" + sKey );
             // A subkey that can't be opened is skipped, and the search moves on to the next one.
@@ -234,8 +231,7 @@ namespace  toast
 				    k.Close();
                         
 				    // we found our key.
-				    ret = true;
-				    return ( ret );
+				    return ( true );
                 }
 
 			} // end-foreach.
