@@ -139,7 +139,7 @@ namespace  toast
         private const string REGKEY = "Software\\Microsoft\\MSNMessenger\\PerPassportSettings\\";
 
         // the registry value for setting PSM to on/off.
-        private const string DESIG = "PSMMode";
+        private const string REGVALUE = "PSMMode";
 
         // the setting we eventually find.
 		private int set;
@@ -219,7 +219,7 @@ namespace  toast
 			foreach( string v in k.GetValueNames() )
 			{
 				// have we found the master key?
-                if ( v == DESIG )
+                if ( v == REGVALUE )
                 {
 				    // load the value
 				    set = (int)k.GetValue( v );
@@ -277,7 +277,7 @@ namespace  toast
 			{
 				// A null key from OpenSubKey also lands in the catch, so the user is shown the
 				// manual steps.
-				r.SetValue( DESIG, value );
+				r.SetValue( REGVALUE, value );
 			}
 			catch( Exception )
 			{
